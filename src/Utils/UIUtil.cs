@@ -802,14 +802,15 @@ namespace GarmeRo.Utils
                  apmcb.Content = "Install APM Insight Monitor";
                  apmcb.Checked += CkeckBox_Click;
                  apmcb.Unchecked += CkeckBox_Click;
-                 // APM is pre-ticked only when fsAgent is "3". The handler then sets isAPM either
-                 // way, because Unchecked fires only when the state changes from checked.
+                 // APM is pre-ticked only when fsAgent is "3". Unchecked does not fire on the new,
+                 // already unchecked box, so isAPM is cleared with it.
                  if (RemoteInstall.fsAgent == "3"){
                      apmcb.IsChecked = true;
                  }
                  else
                  {
                      apmcb.IsChecked = false;
+                     isAPM = false;
                  }
                  apmcb.Margin = new Thickness(0, 0, 10, 10);
                  checkboxPanel.Children.Add(apmcb);
@@ -867,6 +868,8 @@ namespace GarmeRo.Utils
                     downlaodCb.Margin = new Thickness(26, 140, -0.333, 45);
                     downlaodCb.Content = "Download Latest  Windows Agent";
                     gd.Children.Add(downlaodCb);
+                    // The new box is unticked, so a download forced on an earlier visit is cleared.
+                    isMSIDownload = false;
                     // Shifts the following controls down to make room for the download checkbox.
                     errcount = 25;
                     downlaodCb.Checked += downlaodCb_Checked;
