@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -111,6 +112,59 @@ namespace GarmeRo.Utils
             {
                 MainWindow.mainWindowCopy.Close();
             }
+            else if (text == "Install")
+            {
+                if (string.IsNullOrEmpty(UIUtil.usernametb.Text))
+                {
+                    Create_Popup("Enter the AD user name", Constant.FONT);
+                    return;
+                }
+                RemoteInstall run = new RemoteInstall();
+                run.servers = new ArrayList(UIUtil.selectedList);
+                run.username = UIUtil.usernametb.Text;
+                run.password = UIUtil.passwordpb.Password;
+                run.isIT = UIUtil.isIT;
+                run.isMA = UIUtil.isMA;
+                run.isServer = UIUtil.isServer;
+                run.isApps = UIUtil.isApps;
+                run.isPlugin = UIUtil.isPlugin;
+                run.isAPM = UIUtil.isAPM;
+                run.isMSIDownload = UIUtil.isMSIDownload;
+                run.isProxy = UIUtil.proxycb.IsChecked == true;
+                UIUtil.mainGrid.IsEnabled = false;
+                Task.Run(() => run.Run()).ContinueWith(task => Show_Install_Result(run.servers, task.Result), TaskScheduler.FromCurrentSynchronizationContext());
+            }
+        }
+
+        /// <summary>
+        /// Shows each server with its result, or says that the package could not be had.
+        /// </summary>
+        private static void Show_Install_Result(ArrayList servers, Hashtable results)
+        {
+            UIUtil.mainGrid.IsEnabled = true;
+            if (results == null)
+            {
+                Create_Popup("The agent could not be downloaded or verified", Constant.FONT);
+                return;
+            }
+            Grid grid = new Grid();
+            TextBlock title = TextBlockUtil.Create_TextBlock_Left_Top("Install Result", Constant.FONT, new Thickness(26, 20, 0, 0));
+            title.FontWeight = FontWeights.Bold;
+            grid.Children.Add(title);
+            StackPanel panel = new StackPanel();
+            foreach (string server in servers)
+            {
+                DockPanel row = new DockPanel();
+                row.Children.Add(TextBlockUtil.Create_TextBlock_Left_Top(server, null, new Thickness(0)));
+                row.Children.Add(TextBlockUtil.Create_TextBlock_Right_Top(results[server].ToString(), null, new Thickness(0, 0, 30, 0)));
+                panel.Children.Add(row);
+            }
+            ScrollViewer sv = new ScrollViewer();
+            sv.Margin = new Thickness(26, 55, -0.333, 45);
+            sv.Content = panel;
+            grid.Children.Add(sv);
+            grid.Children.Add(Button_Create_Right_Bottom("Close", new Thickness(0, 0, (162.333 - 120), 9.667)));
+            MainWindow.mainWindowCopy.Content = grid;
         }
 
         public static void Search_Click()

@@ -12,15 +12,21 @@ namespace GarmeRo.Tests
     {
         public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GarmeRo" + Guid.NewGuid().ToString("N")) + System.IO.Path.DirectorySeparatorChar;
 
+        private readonly string startDirectory = Environment.CurrentDirectory;
+
+        /// <summary>
+        /// The program's own folder is its working folder, where Installed.txt is kept.
+        /// </summary>
         public AgentFolder()
         {
             Directory.CreateDirectory(Path + "monitoring/logs");
-            Directory.CreateDirectory(Path + "monitoring/bin/BulkInstallForm");
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path + "monitoring/bin/BulkInstallForm").FullName;
             RemoteInstall.agentInstallDir = Path;
         }
 
         public void Dispose()
         {
+            Environment.CurrentDirectory = startDirectory;
             Directory.Delete(Path, true);
         }
     }
