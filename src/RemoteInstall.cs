@@ -69,17 +69,18 @@ namespace GarmeRo
         /// </summary>
         public Hashtable Run()
         {
-            string msi = agentInstallDir + BulkInstallDir + "\\" + (fsAgent == "1" ? DEFAULT_AGENT_MSI_OLD : DEFAULT_AGENT_MSI);
+            string folder = agentInstallDir + BulkInstallDir;
+            string msi = folder + "\\" + (fsAgent == "1" ? DEFAULT_AGENT_MSI_OLD : DEFAULT_AGENT_MSI);
             try
             {
                 if (isMSIDownload)
                 {
-                    string zip = agentInstallDir + BulkInstallDir + "\\" + ServiceName + ".zip";
+                    string zip = folder + "\\" + ServiceName + ".zip";
                     using (WebClient wc = new WebClient())
                     {
                         wc.DownloadFile(AgentDownloadUrl, zip);
                     }
-                    ZipUtil.ExtractZipFile(zip, agentInstallDir + BulkInstallDir);
+                    ZipUtil.ExtractZipFile(zip, folder);
                 }
             }
             catch (Exception e)
