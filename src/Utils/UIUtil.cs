@@ -146,7 +146,8 @@ namespace GarmeRo.Utils
             tabitemnew.Content = listgrid;
             tc.Items.Add(tabitemnew);
             TabItem tabitemInstalled = new TabItem();
-            tabitemInstalled.Header = TextBlockUtil.Create_TextBlock("Installed (" + checkboxlist.Count + ")", "MS Shell Dlg");
+            Util.GetInstalledSystemLsit();
+            tabitemInstalled.Header = TextBlockUtil.Create_TextBlock("Installed (" + Util.sysInstalledList.Count + ")", "MS Shell Dlg");
             // The Installed tab shows a discovery banner only. Building it reassigns mainGrid, so
             // after Create_tabs returns, mainGrid refers to this wait grid and not to the list
             // page.
@@ -355,16 +356,17 @@ namespace GarmeRo.Utils
                          Util.UploadLogPrint(oshash["All"] + " serves discovered from domain " + domain + " on " +  System.IO.File.GetLastWriteTime(RemoteInstall.agentInstallDir + "monitoring\\conf\\SystemList\\ADSystemList.txt"));
                          RemoteInstall.isstart = false;
                      }
-                     // "All" is taken out of the table after use so that the loop below lists only
-                     // the real OS names. If nothing matched, this entry reads "All()".
-                     oslist.Add("All(" + oshash["All"] + ")");
-                     oshash.Remove("All");
-                     // Hashtable order is unspecified, so the OS entries after "All" can appear in
-                     // any order.
-                     foreach (string Os in oshash.Keys)
-                     {
-                         oslist.Add(Os + "(" + oshash[Os] + ")");
-                     }
+                 }
+                 // The counts cover every domain. "All" is taken out of the table after use so that
+                 // the loop below lists only the real OS names. If nothing matched, this entry
+                 // reads "All()".
+                 oslist.Add("All(" + oshash["All"] + ")");
+                 oshash.Remove("All");
+                 // Hashtable order is unspecified, so the OS entries after "All" can appear in
+                 // any order.
+                 foreach (string Os in oshash.Keys)
+                 {
+                     oslist.Add(Os + "(" + oshash[Os] + ")");
                  }
                  // Keeps the OS filter index across rebuilds. If the counts change, the same index
                  // can point to a different OS.
@@ -476,10 +478,9 @@ namespace GarmeRo.Utils
                     Hashtable sysos = SystemHash[key] as Hashtable;
                     foreach (string item in Util.sysSortList)
                     {
-                        // Every name in sysSortList is looked up in each domain's table. A name
-                        // that is missing from a domain makes sysos[item] null, and ToString then
-                        // throws.
-                        if (Util.GetOSType(ostypecombo, sysos[item].ToString()) && Util.GetOSName(oscombo, sysos[item].ToString())  && Util.Search_Server(searchstr, item))
+                        // Every name in sysSortList is looked up in each domain's table; a name
+                        // that is missing from a domain is skipped there.
+                        if (sysos[item] != null && Util.GetOSType(ostypecombo, sysos[item].ToString()) && Util.GetOSName(oscombo, sysos[item].ToString())  && Util.Search_Server(searchstr, item))
                         {
                             ContentControl cc = new ContentControl();
                             // Selection toggles on the whole tile's mouse-down, not on the
@@ -548,7 +549,7 @@ namespace GarmeRo.Utils
                     Hashtable sysos = SystemHash[key] as Hashtable;
                     foreach (string item in Util.sysSortList)
                     {
-                        if (Util.GetOSType(ostypecombo, sysos[item].ToString()) && Util.GetOSName(oscombo, sysos[item].ToString()) && Util.Search_Server(searchstr, item))
+                        if (sysos[item] != null && Util.GetOSType(ostypecombo, sysos[item].ToString()) && Util.GetOSName(oscombo, sysos[item].ToString()) && Util.Search_Server(searchstr, item))
                         {
                             ContentControl cc = new ContentControl();
                             cc.MouseLeftButtonDown += Hit_Change;
@@ -887,14 +888,14 @@ namespace GarmeRo.Utils
                 sv.Margin = new Thickness(26, 205 + errcount, -0.333, 45);
                 sv.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
                 StackPanel stkpn = new StackPanel();
-                // With several domains, every selected server is listed once per domain. A
-                // selected server missing from a domain's table makes sysos[item] null, and
-                // ToString then throws.
+                // Each selected server is listed under the domain whose table holds it.
                 foreach (var key in SystemHash.Keys)
                 {
                     Hashtable sysos = SystemHash[key] as Hashtable;
                     foreach (string item in selectedList)
                     {
+                        if (sysos[item] == null)
+                            continue;
                         DockPanel stkpn1 = new DockPanel();
                         TextBlock tbName = TextBlockUtil.Create_TextBlock_Left_Top(item, null, new Thickness(0, 0, 0, 0));
                         TextBlock tbos = TextBlockUtil.Create_TextBlock_Right_Top(sysos[item].ToString(),null, new Thickness(0,0,30,0));

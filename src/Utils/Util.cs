@@ -6,6 +6,7 @@ using System.DirectoryServices.ActiveDirectory;
 using System.IO;
 using System.Management;
 using System.Net;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -31,6 +32,7 @@ namespace GarmeRo.Utils
             try
             {
                 hashTable = JSONAdaptor.JSONFormatter.Instance.ToObject(File.ReadAllText(RemoteInstall.SystemListFile)) as Hashtable;
+                sysSortList = new ArrayList();
                foreach (String key in hashTable.Keys)
                 {
                     LogPrint(key);
@@ -40,7 +42,7 @@ namespace GarmeRo.Utils
                     {
                         servertable.Remove(machineName);
                     }
-                    sysSortList = new ArrayList(servertable.Keys);
+                    sysSortList.AddRange(servertable.Keys);
                     sysSortList.Sort();
                 }
             }
@@ -58,8 +60,7 @@ namespace GarmeRo.Utils
             try
             {
                 windowsImage.BeginInit();
-                string AppDir = "C:\\Users\\devuser\\Documents\\Visual Studio 2013\\Projects\\Site24x7ServerAgentBulkInstaller\\Site24x7ServerAgentBulkInstaller\\img\\";
-                windowsImage.UriSource = new Uri(AppDir + "\\win.png");
+                windowsImage.UriSource = new Uri("pack://application:,,,/GarmeRo;component/Image/win.png");
                 windowsImage.EndInit();
             }
             catch (Exception e)
@@ -302,7 +303,7 @@ namespace GarmeRo.Utils
             {
                 if (!string.IsNullOrEmpty(output))
                 {
-                    Match match = Regex.Match(output, @"Remote command returned [0-9]+\(0x[0-9]+\)");
+                    Match match = Regex.Match(output, @"Remote command returned [0-9]+\(0x[0-9A-Fa-f]+\)");
                     if (match.Success && match!=null)
                     {
                        Match match1 = Regex.Match(match.Value, @"[0-9]+");
@@ -369,8 +370,10 @@ namespace GarmeRo.Utils
                 }
                 string url = RemoteInstall.ServerProtocal + "://" + RemoteInstall.ServerName + ":" + RemoteInstall.ServerPort 
                     + "/plus/RemoteInstallerUsingSSH?custID=" + RemoteInstall.apikey + "&os=Windows " + Environment.OSVersion.Version;
-                WebClient wc = new WebClient();
-                wc.UploadData(new Uri(url), File.ReadAllBytes(RemoteInstall.agentInstallDir + "monitoring\\bin\\BulkInstallForm\\bulkinstall.txt"));
+                using (WebClient wc = new WebClient())
+                {
+                    wc.UploadData(new Uri(url), File.ReadAllBytes(RemoteInstall.agentInstallDir + "monitoring\\bin\\BulkInstallForm\\bulkinstall.txt"));
+                }
                 File.Delete(RemoteInstall.agentInstallDir + "monitoring\\bin\\BulkInstallForm\\bulkinstall.txt");
             }
             catch (Exception e)
@@ -383,11 +386,14 @@ namespace GarmeRo.Utils
         public static string GetOSFriendlyName()
         {
             string result = string.Empty;
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
-            foreach (ManagementObject os in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-               result = os["Caption"].ToString();
-                break;
+                foreach (ManagementObject os in results)
+                {
+                   result = os["Caption"].ToString();
+                    break;
+                }
             }
             return result;
         }
@@ -422,6 +428,7 @@ namespace GarmeRo.Utils
         public static string InstallAgentinRemoteMachine(string serverName, string domainname, string username, string password, string arguments, string remoteMSIpath)
         {
             string result = string.Empty;
+            ManagementClass productClass = null;
             try
             {
                     ConnectionOptions connectionOptions = new ConnectionOptions();
@@ -450,7 +457,7 @@ namespace GarmeRo.Utils
                     
 
                     ManagementPath path = new ManagementPath("Win32_Product");
-                    ManagementClass productClass = new ManagementClass(scope, path, null);
+                    productClass = new ManagementClass(scope, path, null);
 
                     //To check whether already agent exists or not
                 using (ManagementObjectCollection moc = productClass.GetInstances())
@@ -484,13 +491,16 @@ namespace GarmeRo.Utils
                             result = Get_ErrorMessage(returnValue);
                         }
                     }
-                    productClass.Dispose();
-                
             }
             catch (Exception e)
             {
                 LogPrint(e.ToString());
                 result = e.Message;
+            }
+            finally
+            {
+                if (productClass != null)
+                    productClass.Dispose();
             }
             return result;
         }
@@ -510,14 +520,14 @@ namespace GarmeRo.Utils
                         LogPrint("IsSignatureVerified :: Subject is not matched");
                         ret = false;
                     }
-                    else if (cert.Verify())
+                    else if (cert.Verify() && IsFileSignatureIntact(filePath))
                     {
                         LogPrint("IsSignatureVerified :: Certificate is Verified");
                         ret = true;
                     }
                     else
                     {
-                        LogPrint("IsSignatureVerified :: Certificate is not Verified");
+                        LogPrint("IsSignatureVerified :: Certificate or signature is not Verified");
                         ret = false;
                     }
                 }
@@ -531,6 +541,56 @@ namespace GarmeRo.Utils
                 ret = false;
             }
             return ret;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private class WinTrustFileInfo
+        {
+            public int cbStruct = Marshal.SizeOf(typeof(WinTrustFileInfo));
+            public string pcwszFilePath;
+            public IntPtr hFile;
+            public IntPtr pgKnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private class WinTrustData
+        {
+            public int cbStruct = Marshal.SizeOf(typeof(WinTrustData));
+            public IntPtr pPolicyCallbackData;
+            public IntPtr pSIPClientData;
+            public int dwUIChoice = 2; // WTD_UI_NONE
+            public int fdwRevocationChecks; // WTD_REVOKE_NONE
+            public int dwUnionChoice = 1; // WTD_CHOICE_FILE
+            public IntPtr pFile;
+            public int dwStateAction; // WTD_STATEACTION_IGNORE
+            public IntPtr hWVTStateData;
+            public IntPtr pwszURLReference;
+            public int dwProvFlags;
+            public int dwUIContext;
+        }
+
+        [DllImport("wintrust.dll")]
+        private static extern int WinVerifyTrust(IntPtr hwnd, ref Guid pgActionID, WinTrustData pWVTData);
+
+        /// <summary>
+        /// True when the file's Authenticode signature matches its content, which the certificate
+        /// alone does not show. Windows only: elsewhere the call throws.
+        /// </summary>
+        private static bool IsFileSignatureIntact(string filePath)
+        {
+            Guid verifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"); // WINTRUST_ACTION_GENERIC_VERIFY_V2
+            WinTrustData data = new WinTrustData();
+            data.pFile = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+            try
+            {
+                Marshal.StructureToPtr(new WinTrustFileInfo { pcwszFilePath = filePath }, data.pFile, false);
+                return WinVerifyTrust(IntPtr.Zero, ref verifyV2, data) == 0;
+            }
+            finally
+            {
+                Marshal.DestroyStructure(data.pFile, typeof(WinTrustFileInfo));
+                Marshal.FreeHGlobal(data.pFile);
+            }
         }
 
         public static bool FileHasContent(string filePath)

@@ -33,6 +33,10 @@ namespace GarmeRo.Tests
             Assert.True(Util.Search_Server("SRV", "srv-b"));
             Assert.False(Util.Search_Server("pc", "srv-b"));
             Assert.True(Util.Search_Server(null, "srv-b"));
+
+            File.WriteAllText(RemoteInstall.SystemListFile, "{\"a.example\":{\"srv-b\":\"Windows 10 Pro\"},\"b.example\":{\"srv-a\":\"Windows 10 Pro\"}}");
+            Util.CreateHashTable();
+            Assert.Equal(new ArrayList { "srv-a", "srv-b" }, Util.sysSortList);
         }
 
         [Fact]
