@@ -19,14 +19,14 @@ namespace GarmeRo
                 // Set properties UI window
                 this.Title = "WelreRel Applications Manager Bulk Installation";
                 // get the screen height and width
-                double wh = SystemParameters.PrimaryScreenWidth;
-                double th = SystemParameters.PrimaryScreenHeight;
+                double screenWidth = SystemParameters.PrimaryScreenWidth;
+                double screenHeight = SystemParameters.PrimaryScreenHeight;
                 // get the window height and width
-                double wn = this.Width;
-                double tn = this.Height;
+                double windowWidth = this.Width;
+                double windowHeight = this.Height;
                 // compute center position for the window
-                this.Left = (wh / 2) - (wn / 2);
-                this.Top = (th / 2) - (tn / 2);
+                this.Left = (screenWidth / 2) - (windowWidth / 2);
+                this.Top = (screenHeight / 2) - (windowHeight / 2);
 
                 Util.LogPrint("MainWindow :: ");
 
