@@ -495,12 +495,12 @@ namespace GarmeRo.Utils
                             // selectedList.
                             cb.DataContext = item;
                             checkboxlist.Add(item, cb);
-                            Border Outbo = new Border();
-                            Outbo.BorderBrush = Brushes.Transparent;
-                            Outbo.Margin = new Thickness(0, 0, 0, 0);
-                            Canvas EINcanvas = new Canvas();
-                            EINcanvas.Height = 40;
-                            EINcanvas.Width = 150;
+                            Border tileBorder = new Border();
+                            tileBorder.BorderBrush = Brushes.Transparent;
+                            tileBorder.Margin = new Thickness(0, 0, 0, 0);
+                            Canvas tileCanvas = new Canvas();
+                            tileCanvas.Height = 40;
+                            tileCanvas.Width = 150;
                             // Restores ticks from earlier selections when the view is rebuilt.
                             if (selectedList != null && selectedList.Contains(item))
                             {
@@ -508,22 +508,22 @@ namespace GarmeRo.Utils
                             }
                             // The checkbox must stay the first child of the canvas, because
                             // Hit_Change reads Children[0].
-                            EINcanvas.Children.Add(cb);
+                            tileCanvas.Children.Add(cb);
                             Canvas.SetLeft(cb, 0);
                             TextBlock tbname = TextBlockUtil.Create_TextBlock(item + "", "MS Shell Dlg");
                             Canvas.SetLeft(tbname, 20);
                             tbname.Width = 130;
                             tbname.FontSize = 10;
-                            EINcanvas.Children.Add(tbname);
+                            tileCanvas.Children.Add(tbname);
                             TextBlock tbos = TextBlockUtil.Create_TextBlock(sysos[item] + "", null);
                             tbos.Foreground = Brushes.Gray;
                             tbos.Width = 130;
                             tbos.FontSize = 8;
                             Canvas.SetLeft(tbos, 20);
                             Canvas.SetTop(tbos, 20);
-                            EINcanvas.Children.Add(tbos);
-                            Outbo.Child = EINcanvas;
-                            cc.Content = Outbo;
+                            tileCanvas.Children.Add(tbos);
+                            tileBorder.Child = tileCanvas;
+                            cc.Content = tileBorder;
                             wrappanel.Children.Add(cc);
                         }
                     }
@@ -559,34 +559,34 @@ namespace GarmeRo.Utils
                             CheckBox cb = new CheckBox();
                             checkboxlist.Add(item, cb);
                             cb.DataContext = item;
-                            Border Outbo = new Border();
-                            Outbo.Margin = new Thickness(0, 0, 0, 0);
-                            Outbo.Background = Brushes.White;
-                            Outbo.BorderBrush = Brushes.Transparent;
-                            Canvas EINcanvas = new Canvas();
-                            EINcanvas.Height = 20;
-                            EINcanvas.Width = 600;
+                            Border tileBorder = new Border();
+                            tileBorder.Margin = new Thickness(0, 0, 0, 0);
+                            tileBorder.Background = Brushes.White;
+                            tileBorder.BorderBrush = Brushes.Transparent;
+                            Canvas tileCanvas = new Canvas();
+                            tileCanvas.Height = 20;
+                            tileCanvas.Width = 600;
                             if (selectedList != null && selectedList.Contains(item))
                             {
                                 cb.IsChecked = true;
                             }
                             Canvas.SetTop(cb, 3);
-                            EINcanvas.Children.Add(cb);
+                            tileCanvas.Children.Add(cb);
                             TextBlock tbname = TextBlockUtil.Create_TextBlock(item + "", "MS Shell Dlg");
                             Canvas.SetLeft(tbname, 40);
                             Canvas.SetTop(tbname, 3);
                             tbname.FontSize = 10;
                             tbname.Width = 200;
-                            EINcanvas.Children.Add(tbname);
+                            tileCanvas.Children.Add(tbname);
                             TextBlock tbos = TextBlockUtil.Create_TextBlock(sysos[item] + "", null);
                             tbos.Foreground = Brushes.Gray;
                             tbos.FontSize = 10;
                             tbos.Width = 200;
                             Canvas.SetLeft(tbos, 280);
                             Canvas.SetTop(tbos, 3);
-                            EINcanvas.Children.Add(tbos);
-                            Outbo.Child = EINcanvas;
-                            cc.Content = Outbo;
+                            tileCanvas.Children.Add(tbos);
+                            tileBorder.Child = tileCanvas;
+                            cc.Content = tileBorder;
                             wrappanel.Children.Add(cc);
                         }
                     }
@@ -606,10 +606,10 @@ namespace GarmeRo.Utils
         public static void Hit_Change(object sender, MouseButtonEventArgs e)
         {
             ContentControl cc = sender as ContentControl;
-            Border Outbo = cc.Content as Border;
-            Canvas EINcanvas = Outbo.Child as Canvas;
-            Outbo.Background = new SolidColorBrush(Color.FromArgb(255, 232, 231, 231));
-            CheckBox cb = EINcanvas.Children[0] as CheckBox;
+            Border tileBorder = cc.Content as Border;
+            Canvas tileCanvas = tileBorder.Child as Canvas;
+            tileBorder.Background = new SolidColorBrush(Color.FromArgb(255, 232, 231, 231));
+            CheckBox cb = tileCanvas.Children[0] as CheckBox;
 
             // A null (indeterminate) state counts as unchecked, so it becomes checked.
             if (cb.IsChecked == true && cb.IsChecked != null)
@@ -634,8 +634,8 @@ namespace GarmeRo.Utils
         public static void Hit_Change_LR(object sender, MouseButtonEventArgs e)
         {
             ContentControl cc = sender as ContentControl;
-            Border Outbo = cc.Content as Border;
-            Outbo.Background = Brushes.White;
+            Border tileBorder = cc.Content as Border;
+            tileBorder.Background = Brushes.White;
         }
 
         /// <summary>
@@ -644,15 +644,15 @@ namespace GarmeRo.Utils
         public static void Hit_Change_ON(object sender, MouseEventArgs e)
         {
             ContentControl cc = sender as ContentControl;
-            Border Outbo = cc.Content as Border;
-            Outbo.Background = new SolidColorBrush(Color.FromArgb(255, 240, 240, 250));
+            Border tileBorder = cc.Content as Border;
+            tileBorder.Background = new SolidColorBrush(Color.FromArgb(255, 240, 240, 250));
         }
 
         public static void Hit_Change_OFF(object sender, MouseEventArgs e)
         {
             ContentControl cc = sender as ContentControl;
-            Border Outbo = cc.Content as Border;
-            Outbo.Background = Brushes.White;
+            Border tileBorder = cc.Content as Border;
+            tileBorder.Background = Brushes.White;
         }
 
         /// <summary>
