@@ -70,11 +70,11 @@ namespace GarmeRo.Utils
 
         /// <summary>
         /// Set to false at the start of Create_System_List_Grid and true once the list grid has
-        /// been added. flag2 follows the same pattern for the inner overload.
+        /// been added. isListGridFilled follows the same pattern for the inner overload.
         /// </summary>
-        public static bool flag1 = false;
+        public static bool isListGridBuilt = false;
 
-        public static bool flag2 = false; 
+        public static bool isListGridFilled = false; 
 
         public static Button refresh;
 
@@ -238,7 +238,7 @@ namespace GarmeRo.Utils
             {
                 frame = 1;
                 int oscbindex = 0;
-                flag1 = false;
+                isListGridBuilt = false;
                 comboGrid = new Grid();
                 listGrid = new Grid();
                 ArrayList oslist = new ArrayList();
@@ -279,13 +279,13 @@ namespace GarmeRo.Utils
                 // The inner list build filters on ostypecombo, so this value has to be read before
                 // that call.
                 ostypecombo = osTypecb.SelectedItem.ToString();
-                // flag1 was just set to false above, so this branch always runs here.
-                if (!flag1)
+                // isListGridBuilt was just set to false above, so this branch always runs here.
+                if (!isListGridBuilt)
                 {
                     Create_System_List_Grid(listGrid);
                 }
                 comboGrid.Children.Add(listGrid);
-                flag1 = true;
+                isListGridBuilt = true;
             }
             catch (Exception err)
             {
@@ -304,7 +304,7 @@ namespace GarmeRo.Utils
          {
              try
              {
-                 flag2 = false;
+                 isListGridFilled = false;
                  int oscbindex = 0;
                  Hashtable oshash = new Hashtable();
                  ArrayList oslist = new ArrayList();
@@ -400,7 +400,7 @@ namespace GarmeRo.Utils
                  // method.
                  TextBlockUtil.Create_TextBlock_Left_Top("Domain Name : " + domain, "MS Shell Dlg", new Thickness(0, 3, 0, 0));
                  TextBlockUtil.Create_TextBlock_Right_Top("Last Updated On : "+System.IO.File.GetLastWriteTime(RemoteInstall.agentInstallDir + "monitoring\\conf\\SystemList\\ADSystemList.txt"), "MS Shell Dlg", new Thickness(0, 3, 25, 0));
-                 flag2 = true;
+                 isListGridFilled = true;
              }
              catch (Exception err)
              {
@@ -727,7 +727,7 @@ namespace GarmeRo.Utils
         {
             // Vertical offset that pushes the controls below the download checkbox down by 25 when
             // that checkbox is shown.
-            int errcount = 0;
+            int downloadOffset = 0;
             try
             {
                 // The install directory choice starts unchanged each time this page is built.
@@ -872,7 +872,7 @@ namespace GarmeRo.Utils
                     // The new box is unticked, so a download forced on an earlier visit is cleared.
                     isMSIDownload = false;
                     // Shifts the following controls down to make room for the download checkbox.
-                    errcount = 25;
+                    downloadOffset = 25;
                     downlaodCb.Checked += downlaodCb_Checked;
                     downlaodCb.Unchecked += downlaodCb_Unchecked;
                 }
@@ -881,11 +881,11 @@ namespace GarmeRo.Utils
                     isMSIDownload = true;
                 }
 
-                TextBlock Tb5 = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", "MS Shell Dlg", new Thickness(26,170 + errcount, -0.333, 45));
+                TextBlock Tb5 = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", "MS Shell Dlg", new Thickness(26,170 + downloadOffset, -0.333, 45));
                 Tb5.FontWeight = FontWeights.Bold;
                 gd.Children.Add(Tb5);
                 ScrollViewer sv = new ScrollViewer();
-                sv.Margin = new Thickness(26, 205 + errcount, -0.333, 45);
+                sv.Margin = new Thickness(26, 205 + downloadOffset, -0.333, 45);
                 sv.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
                 StackPanel stkpn = new StackPanel();
                 // Each selected server is listed under the domain whose table holds it.
