@@ -170,13 +170,11 @@ namespace GarmeRo.Utils
                     // The hashtable is reloaded on every build. This lets Refresh and Search pick
                     // up a rewritten server list file.
                     SystemHash = Util.CreateHashTable();
-                    Grid grid1 = Create_System_List_Grid(); ;
-                    mainGrid.Children.Add(grid1);
+                    mainGrid.Children.Add(Create_System_List_Grid());
                     Button nextbutton=ButtonUtil.Button_Create_Right_Bottom("Next", new Thickness(0, 0, 122.333, 9.667));
                     mainGrid.Children.Add(nextbutton);
-                    // The right margin works out to 42.333, which places Close to the right of
-                    // Next (122.333).
-                    Button closebuttton = ButtonUtil.Button_Create_Right_Bottom("Close", new Thickness(0, 0, (162.333 - 120), 9.667));
+                    // Close sits to the right of Next (122.333).
+                    Button closebuttton = ButtonUtil.Button_Create_Right_Bottom("Close", new Thickness(0, 0, 42.333, 9.667));
                     mainGrid.Children.Add(closebuttton);
                 }
                 catch (Exception err)
@@ -334,19 +332,19 @@ namespace GarmeRo.Utils
                              }
                              // First sighting adds 1, and later sightings increment. For three
                              // 2016 servers and one 2019 server this gives 2016=3, 2019=1, All=4.
-                             if (oshash.ContainsKey(ostype.ToString()))
+                             if (oshash.ContainsKey(ostype))
                              {
-                                 object countos = oshash[ostype.ToString()];
+                                 object countos = oshash[ostype];
                                  if (countos != null)
                                  {
                                      int count = Convert.ToInt32(countos);
-                                     oshash[ostype.ToString()] = ++count;
+                                     oshash[ostype] = ++count;
                                  }
 
                              }
                              else
                              {
-                                 oshash.Add(ostype.ToString(), 1);
+                                 oshash.Add(ostype, 1);
                              }
                          }
                      }
@@ -510,7 +508,7 @@ namespace GarmeRo.Utils
                             // Hit_Change reads Children[0].
                             tileCanvas.Children.Add(cb);
                             Canvas.SetLeft(cb, 0);
-                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item + "", "MS Shell Dlg");
+                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, "MS Shell Dlg");
                             Canvas.SetLeft(tbname, 20);
                             tbname.Width = 130;
                             tbname.FontSize = 10;
@@ -572,7 +570,7 @@ namespace GarmeRo.Utils
                             }
                             Canvas.SetTop(cb, 3);
                             tileCanvas.Children.Add(cb);
-                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item + "", "MS Shell Dlg");
+                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, "MS Shell Dlg");
                             Canvas.SetLeft(tbname, 40);
                             Canvas.SetTop(tbname, 3);
                             tbname.FontSize = 10;

@@ -366,7 +366,7 @@ namespace GarmeRo.Utils
             {
                 if (RemoteInstall.ServerProtocal.Equals("https",StringComparison.InvariantCultureIgnoreCase))
                 {
-                    ServicePointManager.SecurityProtocol = (SecurityProtocolType)(SecurityProtocolType.Tls12);
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
                 string url = RemoteInstall.ServerProtocal + "://" + RemoteInstall.ServerName + ":" + RemoteInstall.ServerPort 
                     + "/plus/RemoteInstallerUsingSSH?custID=" + RemoteInstall.apikey + "&os=Windows " + Environment.OSVersion.Version;
@@ -514,8 +514,8 @@ namespace GarmeRo.Utils
                 {
                     LogPrint("IsSignatureVerified :: " + filePath);
                     X509Certificate2 cert = new X509Certificate2(filePath);
-                    string disnm = cert.GetNameInfo(X509NameType.SimpleName, false);
-                    if (!Constant.CERTSUBJECT.Equals(disnm, StringComparison.CurrentCultureIgnoreCase))
+                    string subjectName = cert.GetNameInfo(X509NameType.SimpleName, false);
+                    if (!Constant.CERTSUBJECT.Equals(subjectName, StringComparison.CurrentCultureIgnoreCase))
                     {
                         LogPrint("IsSignatureVerified :: Subject is not matched");
                         ret = false;
