@@ -142,12 +142,12 @@ namespace GarmeRo.Utils
             // build. Otherwise the header reads a null or stale table.
             Grid listgrid=Create_System_Main_Grid();
             TabItem tabitemnew = new TabItem();
-            tabitemnew.Header = TextBlockUtil.Create_TextBlock("New (" + checkboxlist.Count + ")", "MS Shell Dlg");
+            tabitemnew.Header = TextBlockUtil.Create_TextBlock("New (" + checkboxlist.Count + ")", Constant.FONT);
             tabitemnew.Content = listgrid;
             tc.Items.Add(tabitemnew);
             TabItem tabitemInstalled = new TabItem();
             Util.GetInstalledSystemLsit();
-            tabitemInstalled.Header = TextBlockUtil.Create_TextBlock("Installed (" + Util.sysInstalledList.Count + ")", "MS Shell Dlg");
+            tabitemInstalled.Header = TextBlockUtil.Create_TextBlock("Installed (" + Util.sysInstalledList.Count + ")", Constant.FONT);
             // The Installed tab shows a discovery banner only. Building it reassigns mainGrid, so
             // after Create_tabs returns, mainGrid refers to this wait grid and not to the list
             // page.
@@ -351,7 +351,7 @@ namespace GarmeRo.Utils
                      // The discovery count is logged only once per run. isstart is cleared after
                      // the first log, so later refreshes stay quiet.
                      if (RemoteInstall.isstart) {
-                         Util.UploadLogPrint(oshash["All"] + " serves discovered from domain " + domain + " on " +  System.IO.File.GetLastWriteTime(RemoteInstall.agentInstallDir + "monitoring\\conf\\SystemList\\ADSystemList.txt"));
+                         Util.UploadLogPrint(oshash["All"] + " serves discovered from domain " + domain + " on " +  System.IO.File.GetLastWriteTime(RemoteInstall.SystemListFile));
                          RemoteInstall.isstart = false;
                      }
                  }
@@ -378,7 +378,7 @@ namespace GarmeRo.Utils
                  // filter that GetOSName receives when the wrap panel is built next.
                  oscombo = (oscb.SelectedItem as ComboBoxItem).Content.ToString();
                  listgrid.Children.Add(Create_System_ScrollViewer());
-                 listgrid.Children.Add(TextBlockUtil.Create_TextBlock_Center_Bottom("Last Discovered " + Util.GetTimeSpan(System.IO.File.GetLastWriteTime(RemoteInstall.agentInstallDir + "monitoring\\conf\\SystemList\\ADSystemList.txt")), null, new Thickness(0, 0, 0, 15)));
+                 listgrid.Children.Add(TextBlockUtil.Create_TextBlock_Center_Bottom("Last Discovered " + Util.GetTimeSpan(System.IO.File.GetLastWriteTime(RemoteInstall.SystemListFile)), null, new Thickness(0, 0, 0, 15)));
                  listgrid.Children.Add(ButtonUtil.Button_Create_Left_Bottom("Select All", new Thickness(27.861,0,0, 10)));
                  listgrid.Children.Add(ButtonUtil.Button_Create_Left_Bottom("Clear All", new Thickness(107.861, 0, 0, 10)));
                  refresh = ButtonUtil.Button_Create_Right_Top("Refresh", new Thickness(0, 0, 0, 10));
@@ -396,8 +396,8 @@ namespace GarmeRo.Utils
                  // Domain is whatever key the loop saw last. With several domains, only the last
                  // one is named. Both text blocks here are built but not added to the grid in this
                  // method.
-                 TextBlockUtil.Create_TextBlock_Left_Top("Domain Name : " + domain, "MS Shell Dlg", new Thickness(0, 3, 0, 0));
-                 TextBlockUtil.Create_TextBlock_Right_Top("Last Updated On : "+System.IO.File.GetLastWriteTime(RemoteInstall.agentInstallDir + "monitoring\\conf\\SystemList\\ADSystemList.txt"), "MS Shell Dlg", new Thickness(0, 3, 25, 0));
+                 TextBlockUtil.Create_TextBlock_Left_Top("Domain Name : " + domain, Constant.FONT, new Thickness(0, 3, 0, 0));
+                 TextBlockUtil.Create_TextBlock_Right_Top("Last Updated On : "+System.IO.File.GetLastWriteTime(RemoteInstall.SystemListFile), Constant.FONT, new Thickness(0, 3, 25, 0));
                  isListGridFilled = true;
              }
              catch (Exception err)
@@ -508,7 +508,7 @@ namespace GarmeRo.Utils
                             // Hit_Change reads Children[0].
                             tileCanvas.Children.Add(cb);
                             Canvas.SetLeft(cb, 0);
-                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, "MS Shell Dlg");
+                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, Constant.FONT);
                             Canvas.SetLeft(tbname, 20);
                             tbname.Width = 130;
                             tbname.FontSize = 10;
@@ -570,7 +570,7 @@ namespace GarmeRo.Utils
                             }
                             Canvas.SetTop(cb, 3);
                             tileCanvas.Children.Add(cb);
-                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, "MS Shell Dlg");
+                            TextBlock tbname = TextBlockUtil.Create_TextBlock(item, Constant.FONT);
                             Canvas.SetLeft(tbname, 40);
                             Canvas.SetTop(tbname, 3);
                             tbname.FontSize = 10;
@@ -818,7 +818,7 @@ namespace GarmeRo.Utils
 
                 gd.Children.Add(checkboxPanel);
 
-                TextBlock Tb2 = TextBlockUtil.Create_TextBlock_Center_Top("AD user name", "MS Shell Dlg", new Thickness(-450, 30 , -0.333, 45));
+                TextBlock Tb2 = TextBlockUtil.Create_TextBlock_Center_Top("AD user name", Constant.FONT, new Thickness(-450, 30 , -0.333, 45));
                 gd.Children.Add(Tb2);
                 Run red1 = new Run("*");
                 red1.FontSize = 10;
@@ -834,7 +834,7 @@ namespace GarmeRo.Utils
                 usernametb.VerticalAlignment = VerticalAlignment.Top;
                 usernametb.Margin = new Thickness(-205, 28, -0.333, 45);
                 gd.Children.Add(usernametb);
-                TextBlock Tb3 = TextBlockUtil.Create_TextBlock_Center_Top("Password : ", "MS Shell Dlg", new Thickness(25, 30, -0.333, 45));
+                TextBlock Tb3 = TextBlockUtil.Create_TextBlock_Center_Top("Password : ", Constant.FONT, new Thickness(25, 30, -0.333, 45));
                 gd.Children.Add(Tb3);
 
                 passwordpb = new PasswordBox();
@@ -845,7 +845,7 @@ namespace GarmeRo.Utils
                 passwordpb.Margin = new Thickness(240, 28, -0.333, 45);
                 gd.Children.Add(passwordpb);
 
-                TextBlock Tb4 = TextBlockUtil.Create_TextBlock_Center_Top("* Use Active Directory Administrative Credentials", "MS Shell Dlg", new Thickness(-320, 50, -0.333, 45));
+                TextBlock Tb4 = TextBlockUtil.Create_TextBlock_Center_Top("* Use Active Directory Administrative Credentials", Constant.FONT, new Thickness(-320, 50, -0.333, 45));
                 Tb4.Foreground = Brushes.Red;
                 Tb4.FontSize = 10;
                 gd.Children.Add(Tb4);
@@ -879,7 +879,7 @@ namespace GarmeRo.Utils
                     isMSIDownload = true;
                 }
 
-                TextBlock Tb5 = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", "MS Shell Dlg", new Thickness(26,170 + downloadOffset, -0.333, 45));
+                TextBlock Tb5 = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", Constant.FONT, new Thickness(26,170 + downloadOffset, -0.333, 45));
                 Tb5.FontWeight = FontWeights.Bold;
                 gd.Children.Add(Tb5);
                 ScrollViewer sv = new ScrollViewer();

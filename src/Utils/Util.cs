@@ -176,7 +176,7 @@ namespace GarmeRo.Utils
                 catch
                 {
                     exception = true;
-                    ButtonUtil.Create_Popup("Does not have sufficient access privilege","MS Shell Dlg");
+                    ButtonUtil.Create_Popup("Does not have sufficient access privilege",Constant.FONT);
                 }
         }
 
