@@ -80,7 +80,7 @@ namespace GarmeRo.Utils
                 UIUtil.mainGrid = grid;
                 UIUtil.CredentialPage(grid);
                 grid.Children.Add(Button_Create_Right_Bottom("Install", new Thickness(0, 0, 122.333, 9.667)));
-                grid.Children.Add(Button_Create_Right_Bottom("Close", new Thickness(0, 0, (162.333 - 120), 9.667)));
+                grid.Children.Add(Button_Create_Right_Bottom("Close", new Thickness(0, 0, 42.333, 9.667)));
                 MainWindow.mainWindowCopy.Content = grid;
             }
             else if (text == "Back")
@@ -163,7 +163,7 @@ namespace GarmeRo.Utils
             sv.Margin = new Thickness(26, 55, -0.333, 45);
             sv.Content = panel;
             grid.Children.Add(sv);
-            grid.Children.Add(Button_Create_Right_Bottom("Close", new Thickness(0, 0, (162.333 - 120), 9.667)));
+            grid.Children.Add(Button_Create_Right_Bottom("Close", new Thickness(0, 0, 42.333, 9.667)));
             MainWindow.mainWindowCopy.Content = grid;
         }
 
