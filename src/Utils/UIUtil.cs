@@ -818,14 +818,14 @@ namespace GarmeRo.Utils
 
                 gd.Children.Add(checkboxPanel);
 
-                TextBlock Tb2 = TextBlockUtil.Create_TextBlock_Center_Top("AD user name", Constant.FONT, new Thickness(-450, 30 , -0.333, 45));
-                gd.Children.Add(Tb2);
+                TextBlock userNameLabel = TextBlockUtil.Create_TextBlock_Center_Top("AD user name", Constant.FONT, new Thickness(-450, 30 , -0.333, 45));
+                gd.Children.Add(userNameLabel);
                 Run red1 = new Run("*");
                 red1.FontSize = 10;
                 red1.Foreground = Brushes.Red;
-                Tb2.Inlines.Add(red1);
+                userNameLabel.Inlines.Add(red1);
                 Run r1 = new Run(" : ");
-                Tb2.Inlines.Add(r1);
+                userNameLabel.Inlines.Add(r1);
 
                 usernametb = new TextBox();
                 usernametb.Width = 150;
@@ -834,8 +834,8 @@ namespace GarmeRo.Utils
                 usernametb.VerticalAlignment = VerticalAlignment.Top;
                 usernametb.Margin = new Thickness(-205, 28, -0.333, 45);
                 gd.Children.Add(usernametb);
-                TextBlock Tb3 = TextBlockUtil.Create_TextBlock_Center_Top("Password : ", Constant.FONT, new Thickness(25, 30, -0.333, 45));
-                gd.Children.Add(Tb3);
+                TextBlock passwordLabel = TextBlockUtil.Create_TextBlock_Center_Top("Password : ", Constant.FONT, new Thickness(25, 30, -0.333, 45));
+                gd.Children.Add(passwordLabel);
 
                 passwordpb = new PasswordBox();
                 passwordpb.Width = 150;
@@ -845,10 +845,10 @@ namespace GarmeRo.Utils
                 passwordpb.Margin = new Thickness(240, 28, -0.333, 45);
                 gd.Children.Add(passwordpb);
 
-                TextBlock Tb4 = TextBlockUtil.Create_TextBlock_Center_Top("* Use Active Directory Administrative Credentials", Constant.FONT, new Thickness(-320, 50, -0.333, 45));
-                Tb4.Foreground = Brushes.Red;
-                Tb4.FontSize = 10;
-                gd.Children.Add(Tb4);
+                TextBlock credentialsNote = TextBlockUtil.Create_TextBlock_Center_Top("* Use Active Directory Administrative Credentials", Constant.FONT, new Thickness(-320, 50, -0.333, 45));
+                credentialsNote.Foreground = Brushes.Red;
+                credentialsNote.FontSize = 10;
+                gd.Children.Add(credentialsNote);
 
                 // The package name depends on fsAgent; "1" selects DEFAULT_AGENT_MSI_OLD.
                 string msipath = RemoteInstall.agentInstallDir + RemoteInstall.BulkInstallDir + "\\" + RemoteInstall.DEFAULT_AGENT_MSI;
@@ -879,9 +879,9 @@ namespace GarmeRo.Utils
                     isMSIDownload = true;
                 }
 
-                TextBlock Tb5 = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", Constant.FONT, new Thickness(26,170 + downloadOffset, -0.333, 45));
-                Tb5.FontWeight = FontWeights.Bold;
-                gd.Children.Add(Tb5);
+                TextBlock selectedServersLabel = TextBlockUtil.Create_TextBlock_Left_Top("Selected Servers(" + selectedList.Count + ")", Constant.FONT, new Thickness(26,170 + downloadOffset, -0.333, 45));
+                selectedServersLabel.FontWeight = FontWeights.Bold;
+                gd.Children.Add(selectedServersLabel);
                 ScrollViewer sv = new ScrollViewer();
                 sv.Margin = new Thickness(26, 205 + downloadOffset, -0.333, 45);
                 sv.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
